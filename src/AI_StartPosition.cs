@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AI_StartPosition : MonoBehaviour {
+
+	public int CarType;
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityStandardAssets.Vehicles.Car;
+
+public class CarDesign : MonoBehaviour
+{
+    public GameObject CarModel;
+    public GameObject[] WheelModels;
+    public List<Material> CarMaterials;
+    private CarController carController;
+	public Material[] Tire=new Material[4],Felloe=new Material[4];
+	void Awake(){
+		carController = GetComponent<CarController> ();
+		WheelModels = carController.m_WheelMeshes;
+		CarMaterials= new List<Material>();
+		foreach(Material carMaterial in CarModel.GetComponent<Renderer>().materials)
+		{
+			var pp=carMaterial.name.Split('-');
+
+			if (pp.Length==3){
+				CarMaterials.Add(carMaterial);
+			}
+		}
+		CarMaterials.Sort(new myComparer()); 
+		foreach (var carMaterial in CarMaterials) {
+			var pp=carMaterial.name.Split('-');
+			carMaterial.name=pp[1].Trim();
+		}
+
+		int index = 0;
+		foreach (var item in WheelModels) {
+			foreach(Material element in item.GetComponent<Renderer>().materials)
+			{
+
+				if (element.name == "Tire (Instance)") {
+					Tire [index] = element;
+				}
+				if (element.name == "Felloe (Instance)") {
+					Felloe [index] = element;
+				}
+			} 
+			index++;
+		}
+	}
+	void Update(){
+		
+	}
+	public class myComparer : IComparer<Material>
+	{ 
+		public int Compare(Material x, Material y) 
+		{ 
+			return string.Compare(x.name, y.name, true); 
+		} 
+	} 
+}

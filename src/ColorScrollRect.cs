@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// ScrollRect that exposes whether a drag is in progress.
+/// </summary>
+public class ColorScrollRect : ScrollRect
+{
+    public bool Dragging { get; private set; }
+    /// <summary>
+    /// Set on press, before the drag threshold is crossed; only OnEndDrag clears it.
+    /// </summary>
+    public override void OnInitializePotentialDrag(PointerEventData eventData)
+    {
+        Dragging = true;
+        base.OnInitializePotentialDrag(eventData);
+    }
+    public override void OnBeginDrag(PointerEventData eventData)
+    {
+        Dragging = true;
+        base.OnBeginDrag(eventData);
+    }
+    public override void OnDrag(PointerEventData eventData)
+    {
+        Dragging = true;
+        base.OnDrag(eventData);
+    }
+    public override void OnEndDrag(PointerEventData eventData)
+    {
+        Dragging = false;
+        base.OnEndDrag(eventData);
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Gets press events from the EventSystem through IPointerDownHandler.
+/// </summary>
+public class HsvBoxSelector : MonoBehaviour, IEventSystemHandler, IPointerDownHandler
+{
+    public HSVDragger dragger;
+    RectTransform rectTransform;
+    void Awake()
+    {
+        rectTransform = GetComponent<RectTransform>();
+    }
+    void Update()
+    {
+    }
+    /// <summary>
+    /// Logs the pointer's screen position next to this rect's world position.
+    /// </summary>
+    void PlaceCursor(PointerEventData eventData)
+    {
+        Vector2 point;
+        point = eventData.position;
+
+        Debug.Log(point + " " + rectTransform.position);
+    }
+    public void OnDrag(PointerEventData eventData)
+    {
+        PlaceCursor(eventData);
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        PlaceCursor(eventData);
+    }
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PinchZoom : MonoBehaviour {
+	public static float DontTouchTime;
+}

@@ -46,7 +46,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var found = Host.ActiveObjects().SelectMany(go => go.components).Where(type.IsInstanceOfType).ToArray();
+			var found = Host.ActiveComponents().Where(type.IsInstanceOfType).ToArray();
 			var result = (Object[])Array.CreateInstance(type, found.Length);
 			Array.Copy(found, result, found.Length);
 			return result;
@@ -115,13 +115,7 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (var component in components.ToList())
-			{
-				var method = Host.FindMethod(component.GetType(), methodName);
-				if (method == null)
-					continue;
-				received = true;
-				Host.Invoke(method, component, method.GetParameters().Length == 1 ? new[] { value } : null);
-			}
+				received |= Host.Send(component, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -198,8 +192,6 @@ namespace UnityEngine
 			else
 				Host.roots.Add(gameObject);
 		}
-
-		internal void Detach() { m_Parent = null; }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
@@ -502,7 +494,7 @@ namespace UnityEngine
 				if (go.activeSelf)
 					Activated(go, true);
 			int index = sceneNames.IndexOf(name);
-			foreach (var component in ActiveObjects().SelectMany(go => go.components).ToList())
+			foreach (var component in ActiveComponents().ToList())
 				Call(component, "OnLevelWasLoaded", index);
 		}
 
@@ -511,7 +503,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Frame()
 		{
-			var live = ActiveObjects().SelectMany(go => go.components).OfType<Behaviour>().Where(b => b.enabled).ToList();
+			var live = ActiveComponents().OfType<Behaviour>().Where(b => b.enabled).ToList();
 			foreach (var b in live.Where(b => !b.started))
 			{
 				b.started = true;
@@ -538,6 +530,8 @@ namespace UnityEngine
 		}
 
 		public static IEnumerable<GameObject> ActiveObjects() { return roots.ToList().SelectMany(go => Tree(go, true)); }
+
+		internal static IEnumerable<Component> ActiveComponents() { return ActiveObjects().SelectMany(go => go.components); }
 
 		internal static IEnumerable<GameObject> Tree(GameObject go, bool activeOnly)
 		{
@@ -577,9 +571,8 @@ namespace UnityEngine
 			var copy = CopyTree(original, map);
 			foreach (var component in map.Values.OfType<Component>())
 				Remap(component, map);
-			copy.transform.Detach();
+			copy.transform.SetParent(null);
 			copy.name = original.name + "(Clone)";
-			roots.Add(copy);
 			if (copy.activeSelf)
 				Activated(copy, true);
 			return copy;
@@ -661,13 +654,19 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 		}
 
+		// Calls the named method, with arg where it takes one; false where the component has none.
+		internal static bool Send(Component component, string name, object arg)
+		{
+			var method = FindMethod(component.GetType(), name);
+			if (method != null)
+				Invoke(method, component, method.GetParameters().Length == 1 ? new[] { arg } : null);
+			return method != null;
+		}
+
 		// A script's message; an exception is logged and the frame goes on, as in Unity.
 		internal static void Call(Component component, string name, object arg = null)
 		{
-			var method = FindMethod(component.GetType(), name);
-			if (method == null)
-				return;
-			try { Invoke(method, component, method.GetParameters().Length == 1 ? new[] { arg } : null); }
+			try { Send(component, name, arg); }
 			catch (Exception e) { LogException(e); }
 		}
 

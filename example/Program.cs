@@ -41,6 +41,7 @@ public static class Commands
 					break;
 				case "tilt": Input.acceleration = new Vector3(Number(words[1]), 0, 0); break;
 				case "touch": Touch(words); break;
+				case "drag": Drag(words); break;
 				case "pick": All<HSVPicker>().First().AssignColor(new Color(Number(words[1]), Number(words[2]), Number(words[3]))); break;
 				case "slide": Active().First(go => go.name == words[1]).GetComponent<Slider>().value = Number(words[2]); break;
 				case "trigger":
@@ -85,15 +86,17 @@ public static class Commands
 			button.onClick.Invoke();
 	}
 
-	// A press reaches the pointer handlers and scroll views on screen; "touch off" lifts it.
+	// A press reaches the pointer handlers and scroll views on screen; "touch off" lifts it, and
+	// ends the drag on the scroll views only when the press was dragged.
 	static void Touch(string[] words)
 	{
 		var data = new PointerEventData();
 		if (words[1] == "off")
 		{
+			if (Input.touches.Any(t => t.phase == TouchPhase.Moved))
+				foreach (var scroll in All<ScrollRect>())
+					scroll.OnEndDrag(data);
 			Input.touches = new UnityEngine.Touch[0];
-			foreach (var scroll in All<ScrollRect>())
-				scroll.OnEndDrag(data);
 			return;
 		}
 		data.position = new Vector2(Number(words[1]), Number(words[2]));
@@ -103,6 +106,19 @@ public static class Commands
 			handler.OnPointerDown(data);
 		foreach (var scroll in All<ScrollRect>())
 			scroll.OnInitializePotentialDrag(data);
+	}
+
+	// Moving a press begins a drag on the scroll views, then reaches the drag handlers on screen.
+	static void Drag(string[] words)
+	{
+		var data = new PointerEventData { position = new Vector2(Number(words[1]), Number(words[2])) };
+		if (Input.touches.All(t => t.phase != TouchPhase.Moved))
+			foreach (var scroll in All<ScrollRect>())
+				scroll.OnBeginDrag(data);
+		Input.mousePosition = data.position;
+		Input.touches = new[] { new UnityEngine.Touch { position = data.position, phase = TouchPhase.Moved } };
+		foreach (var handler in All<IDragHandler>())
+			handler.OnDrag(data);
 	}
 
 	static void Show()

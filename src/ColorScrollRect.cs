@@ -9,11 +9,11 @@ public class ColorScrollRect : ScrollRect
 {
     public bool Dragging { get; private set; }
     /// <summary>
-    /// Set on press, before the drag threshold is crossed; only OnEndDrag clears it.
+    /// Cleared on press, before the drag threshold is crossed; OnBeginDrag sets it and OnEndDrag clears it.
     /// </summary>
     public override void OnInitializePotentialDrag(PointerEventData eventData)
     {
-        Dragging = true;
+        Dragging = false;
         base.OnInitializePotentialDrag(eventData);
     }
     public override void OnBeginDrag(PointerEventData eventData)

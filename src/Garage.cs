@@ -373,7 +373,7 @@ public class Garage : MonoBehaviour {
 			MetallicSlider.value = CurrentMaterial.GetFloat("_Metallic");
 			SmoothnessSlider.value = CurrentMaterial.GetFloat("_Glossiness");
 		}
-		LastColorPickerColor = CarMaterial.color;
+		LastColorPickerColor = mHSVPicker.currentColor;
 	}
 
 	public void ChangeColorClick (){
@@ -386,6 +386,7 @@ public class Garage : MonoBehaviour {
 		FelloeSet = true;
 		ColorPicker.SetActive(true);
 		mHSVPicker.AssignColor(carDesign.Felloe[0].color);
+		LastColorPickerColor = mHSVPicker.currentColor;
 	}
 
 	public void TireClick(){
@@ -394,6 +395,7 @@ public class Garage : MonoBehaviour {
 		FelloeSet = false;
 		ColorPicker.SetActive(true);
 		mHSVPicker.AssignColor(carDesign.Tire[0].color);
+		LastColorPickerColor = mHSVPicker.currentColor;
 	}
 
 	public void ClosePickerClick(){

@@ -3,9 +3,9 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Gets press events from the EventSystem through IPointerDownHandler.
+/// Gets press and drag events from the EventSystem through IPointerDownHandler and IDragHandler.
 /// </summary>
-public class HsvBoxSelector : MonoBehaviour, IEventSystemHandler, IPointerDownHandler
+public class HsvBoxSelector : MonoBehaviour, IEventSystemHandler, IPointerDownHandler, IDragHandler
 {
     public HSVDragger dragger;
     RectTransform rectTransform;

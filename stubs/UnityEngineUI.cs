@@ -57,6 +57,11 @@ namespace UnityEngine.EventSystems
 		void OnPointerDown(PointerEventData eventData);
 	}
 
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
+	}
+
 	public class PointerEventData
 	{
 		public Vector2 position;
@@ -94,7 +99,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class ScrollRect : MonoBehaviour, IEventSystemHandler
+	public class ScrollRect : MonoBehaviour, IEventSystemHandler, IDragHandler
 	{
 		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }

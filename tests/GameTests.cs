@@ -299,9 +299,11 @@ public class GameTests : IDisposable
 	public void ColourPartsTrackDragsLogThePointerAndPrintHsv()
 	{
 		OpenGarage();
-		Run("click Body", "touch 120 200");
-		Assert.True(One<ColorScrollRect>().Dragging);
+		Run("click Body", "touch 120 200", "touch off");
+		Assert.False(One<ColorScrollRect>().Dragging);
 		Assert.Contains("(120.0, 200.0) (0.0, 0.0, 0.0)", output.ToString());
+		Run("touch 120 200", "drag 130 210");
+		Assert.True(One<ColorScrollRect>().Dragging);
 		Run("touch off");
 		Assert.False(One<ColorScrollRect>().Dragging);
 		Assert.Equal("{1,0.5,0.25}", new HsvColor(1, 0.5, 0.25).ToString());

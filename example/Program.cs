@@ -90,18 +90,15 @@ public static class Commands
 	// ends the drag on the scroll views only when the press was dragged.
 	static void Touch(string[] words)
 	{
-		var data = new PointerEventData();
 		if (words[1] == "off")
 		{
-			if (Input.touches.Any(t => t.phase == TouchPhase.Moved))
+			if (Dragged())
 				foreach (var scroll in All<ScrollRect>())
-					scroll.OnEndDrag(data);
+					scroll.OnEndDrag(new PointerEventData());
 			Input.touches = new UnityEngine.Touch[0];
 			return;
 		}
-		data.position = new Vector2(Number(words[1]), Number(words[2]));
-		Input.mousePosition = data.position;
-		Input.touches = new[] { new UnityEngine.Touch { position = data.position, phase = TouchPhase.Stationary } };
+		var data = Place(words, TouchPhase.Stationary);
 		foreach (var handler in All<IPointerDownHandler>())
 			handler.OnPointerDown(data);
 		foreach (var scroll in All<ScrollRect>())
@@ -111,14 +108,24 @@ public static class Commands
 	// Moving a press begins a drag on the scroll views, then reaches the drag handlers on screen.
 	static void Drag(string[] words)
 	{
-		var data = new PointerEventData { position = new Vector2(Number(words[1]), Number(words[2])) };
-		if (Input.touches.All(t => t.phase != TouchPhase.Moved))
+		bool began = !Dragged();
+		var data = Place(words, TouchPhase.Moved);
+		if (began)
 			foreach (var scroll in All<ScrollRect>())
 				scroll.OnBeginDrag(data);
-		Input.mousePosition = data.position;
-		Input.touches = new[] { new UnityEngine.Touch { position = data.position, phase = TouchPhase.Moved } };
 		foreach (var handler in All<IDragHandler>())
 			handler.OnDrag(data);
+	}
+
+	static bool Dragged() { return Input.touches.Any(t => t.phase == TouchPhase.Moved); }
+
+	// Puts the finger and the pointer at X Y.
+	static PointerEventData Place(string[] words, TouchPhase phase)
+	{
+		var data = new PointerEventData { position = new Vector2(Number(words[1]), Number(words[2])) };
+		Input.mousePosition = data.position;
+		Input.touches = new[] { new UnityEngine.Touch { position = data.position, phase = phase } };
+		return data;
 	}
 
 	static void Show()

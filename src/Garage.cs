@@ -42,7 +42,6 @@ public class Garage : MonoBehaviour {
 	public Text TextMoney;
 
 	public void SaveUserColors(){
-		int i = 0;
 		foreach (Material CarMaterial in carDesign.CarMaterials) {
 			// Body colours are keyed by material name under "materials", the same object that
 			// holds the "Tire" and "Felloe" entries.
@@ -52,8 +51,6 @@ public class Garage : MonoBehaviour {
 			json_cars_info[CarId.ToString()]["materials"][CarMaterial.name]["b"].AsFloat =CarMaterial.color.b;
 			json_cars_info[CarId.ToString()]["materials"][CarMaterial.name]["_Metallic"].AsFloat = CarMaterial.GetFloat("_Metallic");
 			json_cars_info[CarId.ToString()]["materials"][CarMaterial.name]["_Glossiness"].AsFloat = CarMaterial.GetFloat("_Glossiness");
-
-			i++;
 		}
 		// All tire materials share one colour, so only element 0 is stored; the tire and felloe
 		// entries carry no alpha.
@@ -267,7 +264,6 @@ public class Garage : MonoBehaviour {
 		CarSelectorSetup(mCarId);
 
 		{
-			MyCarSettings mMyCarSettings = CarGO.GetComponent<MyCarSettings>();
 			carController = CarGO.GetComponent<CarController>();
 			carDesign = CarGO.GetComponent<CarDesign>();
 			mHSVPicker = ColorPicker.GetComponent<HSVPicker>();
@@ -298,7 +294,7 @@ public class Garage : MonoBehaviour {
 		// Locked cars get the price, the lock and no colour buttons. For example, a price of 5000
 		// with 1200 money shows Buy, $5000 and available: $1200 on three lines, and Buy is
 		// disabled.
-		if (!(json_cars_info[CarId.ToString()]["available"].AsBool)){
+		if (!json_cars_info[CarId.ToString()]["available"].AsBool){
 			float mPrice = json_cars_info[CarId.ToString()]["price"].AsFloat;
 			BuyButtonText.text = "Buy \n$" + mPrice + "\navailable: $" + GlobalVariables.MyMoney;
 			if (GlobalVariables.MyMoney < mPrice){
@@ -316,7 +312,7 @@ public class Garage : MonoBehaviour {
 			GameObject _ColorSelectorPrefab = Instantiate(m_ColorSelectorPrefab) as GameObject;
 			_ColorSelectorPrefab.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
 			// SetParent keeps the world scale by default, so the local scale is reset to 1.
-			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = Vector3.one;
 			ColorSelectorPrefab mColorSelectorPrefab = _ColorSelectorPrefab.GetComponent<ColorSelectorPrefab>();
 			mColorSelectorPrefab.MaterialName.text = CarMaterial.name;
 			mColorSelectorPrefab.ColorLaber.color = CarMaterial.color;
@@ -329,7 +325,7 @@ public class Garage : MonoBehaviour {
 		{
 			GameObject _ColorSelectorPrefab = Instantiate(m_ColorSelectorPrefab) as GameObject;
 			_ColorSelectorPrefab.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
-			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = Vector3.one;
 			ColorSelectorPrefab mColorSelectorPrefab = _ColorSelectorPrefab.GetComponent<ColorSelectorPrefab>();
 			mColorSelectorPrefab.MaterialName.text = "Tire";
 			mColorSelectorPrefab.ColorLaber.color = carDesign.Tire[0].color;
@@ -339,7 +335,7 @@ public class Garage : MonoBehaviour {
 		{
 			GameObject _ColorSelectorPrefab = Instantiate(m_ColorSelectorPrefab) as GameObject;
 			_ColorSelectorPrefab.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
-			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = Vector3.one;
 			ColorSelectorPrefab mColorSelectorPrefab = _ColorSelectorPrefab.GetComponent<ColorSelectorPrefab>();
 			mColorSelectorPrefab.MaterialName.text = "Felloe";
 			mColorSelectorPrefab.ColorLaber.color = carDesign.Felloe[0].color;
@@ -424,9 +420,8 @@ public class Garage : MonoBehaviour {
 				return;
 			}
 			// Body materials keep their own alpha; only RGB comes from the picker.
-			float alpha =  CurrentMaterial.color.a;
 			Color TempColor = LastColorPickerColor;
-			TempColor.a = alpha;
+			TempColor.a = CurrentMaterial.color.a;
 			CurrentMaterial.color = TempColor;
 		}
 

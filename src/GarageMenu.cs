@@ -17,12 +17,10 @@ public class GarageMenu : MonoBehaviour {
 		// listener is active and this one is switched off.
 		if (index > 1) //still active previus AudioListener
 		{
-			AudioListener _AudioListener = GetComponent<AudioListener>();
-			_AudioListener.enabled = false;
+			GetComponent<AudioListener>().enabled = false;
 		}else
 		{
-			AudioListener _AudioListener = GetComponent<AudioListener>();
-			_AudioListener.enabled = true;
+			GetComponent<AudioListener>().enabled = true;
 		}
 		GlobalVariables.LastPanelEnabled = GlobalVariables.CurrentPanelEnabled;
 		GlobalVariables.CurrentPanelEnabled = gameObject;

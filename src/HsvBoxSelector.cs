@@ -21,10 +21,7 @@ public class HsvBoxSelector : MonoBehaviour, IEventSystemHandler, IPointerDownHa
     /// </summary>
     void PlaceCursor(PointerEventData eventData)
     {
-        Vector2 point;
-        point = eventData.position;
-
-        Debug.Log(point + " " + rectTransform.position);
+        Debug.Log(eventData.position + " " + rectTransform.position);
     }
     public void OnDrag(PointerEventData eventData)
     {

@@ -25,13 +25,11 @@ public class MainMenu : MonoBehaviour
             if (al.enabled) count++;
         if (count > 1)
         {
-            AudioListener tmpAl = GetComponent<AudioListener>();
-            tmpAl.enabled = false;
+            GetComponent<AudioListener>().enabled = false;
         }
         else
         {
-            AudioListener tmpAl = GetComponent<AudioListener>();
-            tmpAl.enabled = true;
+            GetComponent<AudioListener>().enabled = true;
         }
         // Remembers the panel that was showing before this one.
         GlobalVariables.LastPanelEnabled = GlobalVariables.CurrentPanelEnabled;

@@ -15,12 +15,12 @@ public class SelectLevelItem : MonoBehaviour
         if (i < GlobalVariables.globalVariables.ReachedLevel)
         {
             // The icon comes from Resources by track index.
-            icon.texture = Resources.Load("MapIcons/" + i.ToString()) as Texture as Texture;
+            icon.texture = Resources.Load("MapIcons/" + i.ToString()) as Texture;
             locked = false;
         }
         else
         {
-            icon.texture = Resources.Load("MapIcons/locked") as Texture as Texture;
+            icon.texture = Resources.Load("MapIcons/locked") as Texture;
             locked = true;
         }
     }

@@ -62,7 +62,7 @@ public class VehicleControls : MonoBehaviour
 			PlayerPrefs.SetFloat ("MyMoney", GlobalVariables.MyMoney);
 
 			// An empty list means this car finished first.
-			if ((GlobalVariables.WinnersList.Count == 0)) {
+			if (GlobalVariables.WinnersList.Count == 0) {
 				Debug.Log ("Win. CurrentLevel=" + GlobalVariables.globalVariables.CurrentLevel + " ReachedLevel=" + GlobalVariables.globalVariables.ReachedLevel);
 				GlobalVariables.globalVariables.ButtonRateIt.SetActive (true);
 				// Progress advances only on a win of the newest unlocked track. With ReachedLevel
@@ -100,15 +100,13 @@ public class VehicleControls : MonoBehaviour
 		// throttle takes about 7 frames.
 		AxisVertical = Mathf.MoveTowards (AxisVertical, 0, 0.05f);
 
-		var i = 0;
 		foreach (Touch touch in Input.touches) {
 			if (     touch.phase != TouchPhase.Ended
 			         && touch.phase != TouchPhase.Canceled)
 			{
 				Ray ray = GlobalVariables.InterfaceCamera.ScreenPointToRay (touch.position);
-				RaycastHit[] rayHits;
 				// Both pedals are checked on every hit, so touching both can cancel out.
-				rayHits = Physics.RaycastAll (ray.origin, ray.direction, 100.0f);
+				RaycastHit[] rayHits = Physics.RaycastAll (ray.origin, ray.direction, 100.0f);
 				foreach	(RaycastHit rayHit in rayHits)
 				{
 					if (rayHit.collider.gameObject == m_Accelerator)
@@ -116,7 +114,6 @@ public class VehicleControls : MonoBehaviour
 					if (rayHit.collider.gameObject == m_Brake)	
 						AxisVertical = Mathf.MoveTowards (AxisVertical, -1, 0.2f);
 				}
-				i++;
 			}
 		}
 		if (RaceDone) {

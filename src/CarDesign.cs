@@ -16,16 +16,16 @@ public class CarDesign : MonoBehaviour
 		CarMaterials= new List<Material>();
 		foreach(Material carMaterial in CarModel.GetComponent<Renderer>().materials)
 		{
-			var pp=carMaterial.name.Split('-');
+			var nameParts=carMaterial.name.Split('-');
 
-			if (pp.Length==3){
+			if (nameParts.Length==3){
 				CarMaterials.Add(carMaterial);
 			}
 		}
-		CarMaterials.Sort(new myComparer()); 
+		CarMaterials.Sort(new MaterialNameComparer()); 
 		foreach (var carMaterial in CarMaterials) {
-			var pp=carMaterial.name.Split('-');
-			carMaterial.name=pp[1].Trim();
+			var nameParts=carMaterial.name.Split('-');
+			carMaterial.name=nameParts[1].Trim();
 		}
 
 		int index = 0;
@@ -46,7 +46,7 @@ public class CarDesign : MonoBehaviour
 	void Update(){
 		
 	}
-	public class myComparer : IComparer<Material>
+	public class MaterialNameComparer : IComparer<Material>
 	{ 
 		public int Compare(Material x, Material y) 
 		{ 

@@ -309,11 +309,11 @@ public class Garage : MonoBehaviour {
 
 		int i = 0;
 		foreach (Material CarMaterial in carDesign.CarMaterials) {
-			GameObject _ColorSelectorPrefab = Instantiate(m_ColorSelectorPrefab) as GameObject;
-			_ColorSelectorPrefab.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
+			GameObject newItem = Instantiate(m_ColorSelectorPrefab) as GameObject;
+			newItem.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
 			// SetParent keeps the world scale by default, so the local scale is reset to 1.
-			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = Vector3.one;
-			ColorSelectorPrefab mColorSelectorPrefab = _ColorSelectorPrefab.GetComponent<ColorSelectorPrefab>();
+			newItem.GetComponent<RectTransform>().localScale = Vector3.one;
+			ColorSelectorPrefab mColorSelectorPrefab = newItem.GetComponent<ColorSelectorPrefab>();
 			mColorSelectorPrefab.MaterialName.text = CarMaterial.name;
 			mColorSelectorPrefab.ColorLaber.color = CarMaterial.color;
 			mColorSelectorPrefab.garage = this;
@@ -323,20 +323,20 @@ public class Garage : MonoBehaviour {
 			i++;
 		}
 		{
-			GameObject _ColorSelectorPrefab = Instantiate(m_ColorSelectorPrefab) as GameObject;
-			_ColorSelectorPrefab.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
-			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = Vector3.one;
-			ColorSelectorPrefab mColorSelectorPrefab = _ColorSelectorPrefab.GetComponent<ColorSelectorPrefab>();
+			GameObject newItem = Instantiate(m_ColorSelectorPrefab) as GameObject;
+			newItem.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
+			newItem.GetComponent<RectTransform>().localScale = Vector3.one;
+			ColorSelectorPrefab mColorSelectorPrefab = newItem.GetComponent<ColorSelectorPrefab>();
 			mColorSelectorPrefab.MaterialName.text = "Tire";
 			mColorSelectorPrefab.ColorLaber.color = carDesign.Tire[0].color;
 			mColorSelectorPrefab.garage = this;
 			mColorSelectorPrefab.tireSet = true;
 		}
 		{
-			GameObject _ColorSelectorPrefab = Instantiate(m_ColorSelectorPrefab) as GameObject;
-			_ColorSelectorPrefab.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
-			_ColorSelectorPrefab.GetComponent<RectTransform>().localScale = Vector3.one;
-			ColorSelectorPrefab mColorSelectorPrefab = _ColorSelectorPrefab.GetComponent<ColorSelectorPrefab>();
+			GameObject newItem = Instantiate(m_ColorSelectorPrefab) as GameObject;
+			newItem.GetComponent<RectTransform>().SetParent(MaterialButtonsContent.GetComponent<RectTransform>());
+			newItem.GetComponent<RectTransform>().localScale = Vector3.one;
+			ColorSelectorPrefab mColorSelectorPrefab = newItem.GetComponent<ColorSelectorPrefab>();
 			mColorSelectorPrefab.MaterialName.text = "Felloe";
 			mColorSelectorPrefab.ColorLaber.color = carDesign.Felloe[0].color;
 			mColorSelectorPrefab.garage = this;

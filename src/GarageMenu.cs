@@ -3,19 +3,19 @@ using UnityEngine;
 public class GarageMenu : MonoBehaviour {
 
 	void OnEnable(){
-		AudioListener[] gos = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
-		int index = 0;
-		foreach (AudioListener go in gos)
+		AudioListener[] listeners = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
+		int enabledCount = 0;
+		foreach (AudioListener listener in listeners)
 		{
-			if (go.enabled) 
+			if (listener.enabled) 
 			{
-				index++;
+				enabledCount++;
 			}
 		}
 
 		// The count includes this object's listener if it is already enabled, so above one another
 		// listener is active and this one is switched off.
-		if (index > 1) //still active previus AudioListener
+		if (enabledCount > 1) //still active previous AudioListener
 		{
 			GetComponent<AudioListener>().enabled = false;
 		}else

@@ -19,10 +19,10 @@ public class MainMenu : MonoBehaviour
     {
         // Disables this listener when more than one enabled listener exists, because Unity expects
         // only one active AudioListener.
-        var audioListners = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
+        var audioListeners = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
         int count = 0;
-        foreach (AudioListener al in audioListners)
-            if (al.enabled) count++;
+        foreach (AudioListener listener in audioListeners)
+            if (listener.enabled) count++;
         if (count > 1)
         {
             GetComponent<AudioListener>().enabled = false;

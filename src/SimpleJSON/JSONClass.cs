@@ -28,11 +28,11 @@ namespace SimpleJSON
                 // so chained reads on absent paths do not throw.
                 if (m_Dict.ContainsKey(aKey))
                 {
-					var ccc = m_Dict[aKey];
+					var child = m_Dict[aKey];
 					// The stored child is stamped with its key on every read, so the returned node
 					// carries its own name.
-					ccc.Key = aKey;
-					return ccc;
+					child.Key = aKey;
+					return child;
 				}
                 else
                     return new JSONLazyCreator(this, aKey);
